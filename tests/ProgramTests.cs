@@ -41,5 +41,13 @@ namespace CleanJPEG.Tests
             Run(input, output);
             Assert.Equal(new byte[] { 0x01, 0xFF, 0x02, 0xD8 }, File.ReadAllBytes(output));
         }
+
+        [Fact]
+        public void MissingInputLeavesOutputUntouched()
+        {
+            var output = Write(0x07);
+            Assert.Throws<TargetInvocationException>(() => Run(output + ".missing", output));
+            Assert.Equal(new byte[] { 0x07 }, File.ReadAllBytes(output));
+        }
     }
 }

@@ -13,9 +13,9 @@ namespace CleanJPEG
                 var inputFileName = args[0];
                 var outputFileName = args.Length == 1 ? args[0] : args[1];
 
-                var bytes = new byte[1];
+                if (!File.Exists(inputFileName)) throw new FileNotFoundException("Input file not found.", inputFileName);
 
-                if (File.Exists(inputFileName)) bytes = GetHexFromFile(inputFileName);
+                var bytes = GetHexFromFile(inputFileName);
 
                 var marker = 0;
                 for (var i = 0; i < bytes.Length - 1; i++)
