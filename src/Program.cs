@@ -15,7 +15,7 @@ namespace CleanJPEG
 
                 if (!File.Exists(inputFileName)) throw new FileNotFoundException("Input file not found.", inputFileName);
 
-                var bytes = GetHexFromFile(inputFileName);
+                var bytes = GetBytesFromFile(inputFileName);
 
                 var marker = 0;
                 for (var i = 0; i < bytes.Length - 1; i++)
@@ -33,7 +33,7 @@ namespace CleanJPEG
             }
         }
 
-        static byte[] GetHexFromFile(string file)
+        static byte[] GetBytesFromFile(string file)
         {
             var reader = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
                              {BaseStream = {Position = 0}};
